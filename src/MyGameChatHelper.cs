@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class MyGameChatHelper : MonoBehaviour 
+{
+	public ChatViewController m_ChatController;
+
+	void Start () 
+	{
+		// A sender with a Player gets party styling. No sender logs by name. A sender without
+		// Player is not logged.
+		ChatInstance.Instance.OnSend += (e, arg2, arg) =>
+		{
+			if (arg)
+			{
+				var p = arg.GetComponent<Player>();
+				if (p) 
+					m_ChatController.AddNewMessage (e, p);
+			}
+			else
+				m_ChatController.AddNewMessage (e, arg2);		
+		};
+	}
+}

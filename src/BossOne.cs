@@ -5,7 +5,7 @@ using UnityEngine.Events;
 /// Boss enemy. It deals contact damage to objects with tagForCollisionAtack, gives a "dna" reward
 /// and counts boss kills in PlayerPrefs.
 /// </summary>
-public class BossOne : Bacterio {
+public class BossOne : Bacterio, IDamageDeal {
 
     /////////////////////////// NEW CODE
 

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 /// <summary>
 /// Bot whose level, base stats and size are rolled from the current stage.
 /// </summary>
-public class BotBacteria : Bacterio {
+public class BotBacteria : Bacterio, IDamageDeal {
 
 
 

@@ -100,7 +100,7 @@ public class BotBcteriaStage2 : Bacterio, IDamageDeal {
         myName.SetName(Singleton<Names>.Instance.GetNameRandom());
         // Rerolls until the name differs from the player's. It never ends if Names can only return
         // that name.
-        while (myName.GetName() == DataManager.Profile.nameUser)
+        while (myName.GetName() == DataManager.Instance.Profile.nameUser)
             myName.SetName(Singleton<Names>.Instance.GetNameRandom());
 
         if (firstSpawn)

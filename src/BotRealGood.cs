@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Enemy bot: rolls a level and a stat spread, scales its body by level, deals contact damage and
 /// pays a kill reward once when it dies.
 /// </summary>
-public class BotRealGood : Bacterio
+public class BotRealGood : Bacterio, IDamageDeal
 {
 
     public string bacteriaID;
@@ -110,7 +110,7 @@ public class BotRealGood : Bacterio
 
         if (FindObjectOfType<StageController>().isTutorial)
         {
-            myLevel.rawValue = DataManager.Profile.level;
+            myLevel.rawValue = DataManager.Instance.Profile.level;
         }
         else
         {

@@ -240,7 +240,7 @@ public class ChatViewController : MonoBehaviour
 		}
 	}
 
-	public void AddNewMessage(EmojiBase e, Player p)
+	public void AddNewMessage(EmojiBase e, PlayerBacteria p)
 	{
 		RemoveOldItem();
 

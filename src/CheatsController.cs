@@ -21,7 +21,7 @@ public class CheatsController : MonoBehaviour {
         if (player != null)
         {
             player.myLevel.IncValue(1);
-            DataManager.Profile.freePoints++;
+            DataManager.Instance.Profile.freePoints++;
         }
     }
 

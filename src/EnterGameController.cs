@@ -1,8 +1,6 @@
 using UnityEngine;
-using Bacteria.Spells;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using MobilePro.AdMediationPro;
 
 
 

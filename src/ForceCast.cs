@@ -48,7 +48,7 @@ public class ForceCast : SpellCast {
         forceEffect.target = master;
         forceEffect.Activate();
         // Each cast spends one forceGain from the profile.
-        DataManager.Profile.forceGain--;
+        DataManager.Instance.Profile.forceGain--;
         base.Cast();
     }
 }

@@ -25,12 +25,12 @@ public class LevelNamesSaver : MonoBehaviour
         {
             LastLevelName = PlayerPrefs.GetString("lastlevelname", "tutorial1");
             PlayerPrefs.DeleteKey("lastlevelname");
-            DataManager.Profile.LastLevelName = LastLevelName;
+            DataManager.Instance.Profile.LastLevelName = LastLevelName;
             DataManager.Instance.Save();
         }
         else
         {
-            LastLevelName = DataManager.Profile.LastLevelName;
+            LastLevelName = DataManager.Instance.Profile.LastLevelName;
         }
         SavedLevelName = LastLevelName;
 
@@ -40,7 +40,7 @@ public class LevelNamesSaver : MonoBehaviour
         {
             LastLevelName = SceneManager.GetActiveScene().name;
             SavedLevelName = LastLevelName;
-            DataManager.Profile.LastLevelName = LastLevelName;
+            DataManager.Instance.Profile.LastLevelName = LastLevelName;
         }
 
         // On first run only, scenes with needLoadFirstScene load the last level after 3 s.

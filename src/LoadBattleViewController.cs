@@ -8,7 +8,7 @@ public class LoadBattleViewController : MonoBehaviour {
     public List<AnimationCurve> RandomCurves;
 
     public GameObject loader;
-    public FirstLevelStart levelStarter;
+    public LevelNamesSaver levelStarter;
 
     [Header("Lists roots")]
     public RectTransform leftContent;

@@ -66,7 +66,7 @@ public class MapStageAnimatorController : MonoBehaviour
 
     public void PlayCurrentStage ()
     {
-        stage = LevelNamesSaver.GetStageNumber(DataManager.Profile.LastLevelName);
+        stage = LevelNamesSaver.GetStageNumber(DataManager.Instance.Profile.LastLevelName);
         PlaySelectStage(stage);
     }
 

@@ -12,7 +12,7 @@ public class MyGameChatHelper : MonoBehaviour
 		{
 			if (arg)
 			{
-				var p = arg.GetComponent<Player>();
+				var p = arg.GetComponent<PlayerBacteria>();
 				if (p) 
 					m_ChatController.AddNewMessage (e, p);
 			}

@@ -96,6 +96,12 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 	public bool isActive;
 
+	public PartyGroup party;
+
+	// While true, InnerDamage takes nothing.
+
+	public bool IsInvulnerable;
+
 
 
 	//Непосредственно игровая механика :
@@ -268,7 +274,7 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 		{
 
-			profile = DataManager.Profile;
+			profile = DataManager.Instance.Profile;
 
 		}
 
@@ -330,7 +336,7 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 
 
-		myLevel.maxValue = 0;
+		myLevel.maxValue = StatCalculator.Instance.GetMaxLevel();
 
 		// Level and experience come from the profile only on the first call. Later calls, from
 		// skill changes or syncs, keep the live in-game values.
@@ -344,7 +350,7 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 
 
-		myExp.maxValue = 0;
+		myExp.maxValue = StatCalculator.Instance.GetExperienceByLevel((int)myLevel.GetValue());
 
 		if (isFirstSpawn)
 
@@ -678,6 +684,8 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 	public void InnerDamage(float dmg, GameObject from)
 
 	{
+
+		if (IsInvulnerable) return;
 
 		lastToucher = from;
 
@@ -1030,6 +1038,16 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 
 
+	public void FastRestoreHP()
+
+	{
+
+		myHealth.SetValue(myHealth.maxValue);
+
+	}
+
+
+
 	//решение пока - синхронизация параметров здоровья/опыта, которая будет вызываться ТОЛЬКО при нанесении ДАМАГА и УВЕЛИЧЕНИИ уровня :
 
 	public void Syncronic()
@@ -1071,6 +1089,8 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 		profile.level = (int)myLevel.GetValue();
 
+		profile.experience = myExp.GetValue();
+
 		profile.experienceMax = myExp.maxValue;
 
 
@@ -1106,6 +1126,8 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 			{
 
 				profile.level = (int)myLevel.GetValue();
+
+				profile.experience = myExp.GetValue();
 
 				profile.experienceMax = myExp.maxValue;
 

@@ -11,7 +11,7 @@ public class PyramideManager : MonoBehaviour
     {
         // Levels count from 1, so level 1 marks the first entry; higher levels are capped at the
         // last.
-        arrowNumber = DataManager.Profile.level - 1;
+        arrowNumber = DataManager.Instance.Profile.level - 1;
         if (arrowNumber >= bacteria.Length)
             arrowNumber = bacteria.Length - 1;
         bacteria[arrowNumber].transform.GetChild(0).gameObject.SetActive(true);

@@ -1,10 +1,9 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DG.Tweening;
 
 public class SceneInappManager : MonoBehaviour {
-	public LoadSceneName mainScene;
+	public LevelNamesSaver mainScene;
 
 	void Start()
 	{

@@ -24,7 +24,7 @@ public class SmallSpeedCast : SpellCast {
         smallspeed.target = master;
         smallspeed.Activate();
         // Each cast spends one speedGain from the profile.
-        DataManager.Profile.speedGain--;
+        DataManager.Instance.Profile.speedGain--;
         base.Cast();
     }
 }

@@ -10,6 +10,16 @@ public class MusicSnapshoter
 	public AudioClip clip;
 	public bool isPlay;
 	public float transTime;
+
+	public void ApplySnapshot()
+	{
+		snapshot.TransitionTo (transTime);
+		AudioSource source = SoundManager.Instance.sourceMusic;
+		if (source.clip != clip || !source.isPlaying) {
+			source.clip = clip;
+			source.Play ();
+		}
+	}
 }
 
 public class SoundManager : MonoBehaviour

@@ -120,13 +120,13 @@ public class StageFiveManager : MonoBehaviour{
             }
             // The case and the default together fire for any level of 61 or more, such as 61 or
             // 64.
-            switch (DataManager.Profile.level) {
+            switch (DataManager.Instance.Profile.level) {
                 case 61:
                     if(player != null) player.SetActive(false);
                     StopCoroutine("CheckLevel");
                     break;
                 default:
-                    if (DataManager.Profile.level > 61) {
+                    if (DataManager.Instance.Profile.level > 61) {
                         if (player != null) player.SetActive(false);
                         StopCoroutine("CheckLevel");
                     }

@@ -120,7 +120,7 @@ public class StageFourManager : MonoBehaviour{
             // The case and the default together fire for any level of 41 or more, such as 41 or
             // 45. Either way the player is hidden, StageUP is shown, the next scene loads 3 s
             // later, and the loop ends.
-            switch (DataManager.Profile.level) {
+            switch (DataManager.Instance.Profile.level) {
                 case 41:
                     if(player != null) player.SetActive(false);
                     StageUP.SetActive(true);
@@ -128,7 +128,7 @@ public class StageFourManager : MonoBehaviour{
                     StopCoroutine("CheckLevel");
                     break;
                 default:
-                    if (DataManager.Profile.level > 41) {
+                    if (DataManager.Instance.Profile.level > 41) {
                         if (player != null) player.SetActive(false);
                         StageUP.SetActive(true);
                         Invoke("LoadNextStage", 3);

@@ -118,7 +118,7 @@ public class StageOneManager : MonoBehaviour{
             // The case and the default together fire for any level of 11 or more, such as 11 or
             // 14. Either way the player is hidden, StageUP is shown, stage two loads 3 s later,
             // and the loop ends.
-            switch (DataManager.Profile.level) {
+            switch (DataManager.Instance.Profile.level) {
                 case 11:
                     if(player != null) player.SetActive(false);
                     StageUP.SetActive(true);
@@ -126,7 +126,7 @@ public class StageOneManager : MonoBehaviour{
                     StopCoroutine("CheckLevel");
                     break;
                 default:
-                    if (DataManager.Profile.level > 11) {
+                    if (DataManager.Instance.Profile.level > 11) {
                         if (player != null) player.SetActive(false);
                         StageUP.SetActive(true);
                         Invoke("LoadNextStage", 3);

@@ -136,7 +136,7 @@ public class StageTreeManager : MonoBehaviour
                 botSpawn.Spawn();
             }
 
-            switch (DataManager.Profile.level) {
+            switch (DataManager.Instance.Profile.level) {
                 case 31:
                     if (player != null) {
                         player.SetActive(false);
@@ -150,7 +150,7 @@ public class StageTreeManager : MonoBehaviour
                     break;
                 default:
                     // Levels above 31 take the same stage-up path as 31.
-                    if (DataManager.Profile.level > 31) {
+                    if (DataManager.Instance.Profile.level > 31) {
                         if (player != null) {
                             player.SetActive(false);
                         }

@@ -136,7 +136,7 @@ public class StageTwoManager : MonoBehaviour
                 botSpawn.Spawn();
             }
 
-            switch (DataManager.Profile.level) {
+            switch (DataManager.Instance.Profile.level) {
                 case 21:
                     if (player != null) {
                         player.SetActive(false);
@@ -150,7 +150,7 @@ public class StageTwoManager : MonoBehaviour
                     break;
                 default:
                     // Levels above 21 take the same stage-up path as 21.
-                    if (DataManager.Profile.level > 21) {
+                    if (DataManager.Instance.Profile.level > 21) {
                         if (player != null) {
                             player.SetActive(false);
                         }

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Text;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
 using UnityEngine.UI;
 using System;
-using TMPro;
 
 public class StartSceneManager : MonoBehaviour {
 	public string nameStartScene = "StartScene";

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bacteria.Controllers;
 
 public class StatBuff : TimedEffect {
 

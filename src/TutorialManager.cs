@@ -52,7 +52,7 @@ public class TutorialManager : MonoBehaviour
 
     public void LoadScene()
     {
-        LoadSceneByName(DataManager.Profile.LastLevelName);
+        LoadSceneByName(DataManager.Instance.Profile.LastLevelName);
     }
 
 

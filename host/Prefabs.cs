@@ -23,7 +23,10 @@ public static class Prefabs
 		hp.minValue = 0;
 		Child(go, "nameText").AddComponent<Text>();
 		Child(Child(go, "level"), "levelText").AddComponent<Text>();
-		SeparatorController separators = go.AddComponent<SeparatorController>();
+		// The marks live on a holder of their own: Create replaces every child of its object.
+		GameObject holder = Child(hp.gameObject, "separators");
+		holder.AddComponent<RectTransform>();
+		SeparatorController separators = holder.AddComponent<SeparatorController>();
 		separators.separatorPrefab = EngineHost.CreatePrefab("Separator").AddComponent<RectTransform>();
 		go.AddComponent<FollowCam>();
 		go.AddComponent<DestroyObject>();
@@ -71,8 +74,8 @@ public static class Prefabs
 		UnityEventTools.AddFloatPersistentListener(experience.onFull, experience.SetValue, 0f);
 		UnityEventTools.AddVoidPersistentListener(experience.onFull, player.LevelUp);
 		UnityEventTools.AddVoidPersistentListener(experience.onFull, player.Syncronic);
-		// The profile is synced when the player deals damage and after its death's losses.
-		UnityEventTools.AddVoidPersistentListener(go.GetComponent<DealDamage>().onApply, player.Syncronic);
+		// The profile is synced when the player's health changes and after its death's losses.
+		UnityEventTools.AddVoidPersistentListener(go.GetComponent<Health>().onValueChange, player.Syncronic);
 		go.AddComponent<RewardTaker>().onTakeReward.AddListener(player.TakeReward);
 		Reward(go, "kill");
 		OnStart(player.onStart, player.uiSpawner, player.SetUpUI);
@@ -181,12 +184,16 @@ public static class Prefabs
 	{
 		GameObject go = EngineHost.CreatePrefab(name);
 		go.layer = BacterioLayer;
-		go.AddComponent<Rigidbody2D>();
+		// Seen from above: nothing falls.
+		go.AddComponent<Rigidbody2D>().gravityScale = 0f;
 		go.AddComponent<CircleCollider2D>().radius = radius;
 		Add(go, typeof(Health), typeof(VelocityMax), typeof(DealDamage), typeof(Reward), typeof(Death), typeof(DestroyObject),
 			typeof(PlatformerCharacter2D), typeof(AudioSource));
+		// Full health as saved in the prefab: a touch before its own Start must not kill it.
+		Health health = go.GetComponent<Health>();
+		health.rawValue = health.maxValue;
 		RegenStat regen = go.AddComponent<RegenStat>();
-		regen.stat = go.GetComponent<Health>();
+		regen.stat = health;
 		regen.timeStart = regen.timeRepeat = 1f;
 		UnityEventTools.AddVoidPersistentListener(go.GetComponent<Health>().onEnd, go.GetComponent<Death>().Kill);
 		GameObject shield = Child(go, "myShield");
@@ -234,7 +241,8 @@ public static class Prefabs
 	static GameObject Effect<T>(string name) where T : TimedEffect
 	{
 		GameObject go = EngineHost.CreatePrefab(name);
-		go.AddComponent<T>();
+		// The acid deals its damage every second; a bonus is added once and taken back at the end.
+		go.AddComponent<T>().repeatTime = typeof(T) == typeof(AcidTimed) ? 1f : 0f;
 		return go;
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -31,6 +32,11 @@ public class MenuTests : GameTest
 		{
 			Prefabs.Child(parent, name);
 		}
+	}
+
+	static bool[] Active(params GameObject[] objects)
+	{
+		return Array.ConvertAll(objects, o => o.activeSelf);
 	}
 
 	static Sprite[] Sprites(int count)
@@ -147,13 +153,13 @@ public class MenuTests : GameTest
 		data.SetSelectedProfile("profile_2");
 		Assert.Equal(3, data.CountsProfiles());
 		ProfileData p = data.Profile;
+		p.acidSkillPoints = 4;
+		p.healthGain = 2;
 		p.nameUser = "Ann";
 		p.level = 12;
 		p.experience = 42.5f;
 		p.LastLevelName = "stage3";
-		p.acidSkillPoints = 4;
-		p.healthGain = 2;
-		// Losing focus saves it.
+		// Points and bottles save at once; losing focus saves the rest.
 		EngineHost.SetApplicationFocus(false);
 
 		// A fresh engine reads the same PlayerPrefs back.
@@ -257,12 +263,10 @@ public class MenuTests : GameTest
 		Tap(backButton.GetComponent<Button>());
 		Assert.False(backButton.transform.parent.gameObject.activeSelf);
 		Assert.Equal(opening.Length + plain.Length + 1, Taps(sound, "tap"));
-		foreach (Type t in opening)
+		foreach (Type t in opening.Concat(plain).Append(typeof(ButtonBack)))
 		{
 			Assert.Contains("AnalytiAll: Tap: " + t.Name, EngineHost.Log);
 		}
-		Assert.Contains("AnalytiAll: Tap: AddProfileButton", EngineHost.Log);
-		Assert.Contains("AnalytiAll: Tap: ButtonBack", EngineHost.Log);
 
 		Tap(GameObject.Find("Analytic").GetComponent<Button>());
 		Assert.Contains("AnalytiAll: CustomEvent: open_shop", EngineHost.Log);
@@ -321,24 +325,25 @@ public class MenuTests : GameTest
 		Assert.Contains("AnalytiAll: SkillRaise: AcidPoints", EngineHost.Log);
 		Assert.Equal(1, Taps(SoundManager.Instance, "raise"));
 
-		ScrollTo(view.scrollSnap, 2f);
+		ScrollTo(view.scrollSnap, 1f);
 		EngineHost.Frame();
-		Assert.Equal("Freeze", view.abilityName.text);
+		Assert.Equal("Protection", view.abilityName.text);
 		Tap(view.buyButton);
-		Assert.Equal(1, profile.freezSkillPoints);
+		Assert.Equal(1, profile.powerSkillPoints);
 		Assert.Equal(30, profile.freeDNA);
 
 		// Short of DNA with no internet: the shop opens instead.
-		ScrollTo(view.scrollSnap, 1f);
+		ScrollTo(view.scrollSnap, 2f);
 		EngineHost.Frame();
+		Assert.Equal("Freeze", view.abilityName.text);
 		Assert.False(view.dnaButton.interactable);
 		Tap(view.buyButton);
-		Assert.Equal(0, profile.powerSkillPoints);
+		Assert.Equal(0, profile.freezSkillPoints);
 		Assert.True(shop.activeSelf);
 		UnityEngine.Object.DestroyImmediate(view.gameObject);
 
 		// The stats window's points: pay the price for the level, else open the market.
-		profile.freeDNA = 60;
+		profile.freeDNA = 90;
 		PowerPoint power = null;
 		FreezePoint freeze = null;
 		EngineHost.Build(() =>
@@ -347,12 +352,12 @@ public class MenuTests : GameTest
 			freeze = Point<FreezePoint>();
 		});
 		Tap(power.GetComponent<Button>());
-		Assert.Equal(1, profile.powerSkillPoints);
-		Assert.Equal(10, profile.freeDNA);
-		Assert.Equal(1f, power.sliderProgress.value);
-		Assert.Equal("75", power.price.text);
+		Assert.Equal(2, profile.powerSkillPoints);
+		Assert.Equal(15, profile.freeDNA);
+		Assert.Equal(2f, power.sliderProgress.value);
+		Assert.Equal("100", power.price.text);
 		Tap(freeze.GetComponent<Button>());
-		Assert.Equal(1, profile.freezSkillPoints);
+		Assert.Equal(0, profile.freezSkillPoints);
 		Assert.True(freeze.market.activeSelf);
 		EngineHost.Frame();
 		Assert.False(power.arrow.interactable);
@@ -383,8 +388,7 @@ public class MenuTests : GameTest
 		profile.freeDNA = 100000;
 		GameObject shop;
 		SkillUpgradeView view = SkillView(out shop);
-		Assert.True(view.MaxLabel.activeSelf);
-		Assert.False(view.ValueLabel.activeSelf);
+		Assert.Equal(new[] { true, false }, Active(view.MaxLabel, view.ValueLabel));
 		Assert.False(view.buyButton.interactable);
 		Assert.False(view.dnaButton.interactable);
 		Tap(view.buyButton);
@@ -449,8 +453,7 @@ public class MenuTests : GameTest
 		ScrollTo(hints.scrollSnapAby, 2f);
 		hints.OpenHint("abi");
 		EngineHost.Step(0.5f);
-		Assert.True(hints.abyPanel.activeSelf);
-		Assert.False(hints.skillPanel.activeSelf);
+		Assert.Equal(new[] { true, false }, Active(hints.abyPanel, hints.skillPanel));
 		Assert.Same(icons[2], hints.abiIcon.sprite);
 		Assert.Equal(new[] { "115", "120", "Movement speed of your bacterium, in percent." },
 			new[] { hints.hintView.currentValue.text, hints.hintView.nextValue.text, hints.hintView.description.text });
@@ -462,8 +465,7 @@ public class MenuTests : GameTest
 		hints.OpenHint("ski");
 		EngineHost.Frame();
 		HintSkillView skill = hints.hintSkillView;
-		Assert.True(hints.skillPanel.activeSelf);
-		Assert.False(hints.abyPanel.activeSelf);
+		Assert.Equal(new[] { false, true }, Active(hints.abyPanel, hints.skillPanel));
 		Assert.Equal(new[] { "Acid damage", "13%", "14%", "3", "20", "5" },
 			new[] { skill.label.text, skill.currentValue.text, skill.nextValue.text, skill.currentSlaveValue.text, skill.cooldownText.text, skill.durationText.text });
 		Assert.StartsWith("Covers enemies in acid that eats <color=#68F32D>13%</color>", skill.description.text);
@@ -473,8 +475,7 @@ public class MenuTests : GameTest
 		ScrollTo(hints.scrollSnapSkill, 2f);
 		hints.OpenHint("ski");
 		EngineHost.Frame();
-		Assert.False(skill.slaveParam.activeSelf);
-		Assert.False(skill.nextValue.gameObject.activeSelf);
+		Assert.Equal(new[] { false, false }, Active(skill.slaveParam, skill.nextValue.gameObject));
 		Assert.Equal("55%", skill.currentValue.text);
 
 		hints.CloseHint();
@@ -509,10 +510,9 @@ public class MenuTests : GameTest
 				tutorial.pages[i].SetActive(i == 0);
 				tutorial.dotsSelectors[i].SetActive(i == 0);
 			}
-			tutorial.buttonNext = Prefabs.Child(go, "buttonNext");
-			tutorial.buttonAccept = Prefabs.Child(go, "buttonAccept");
+			Children(go, "buttonNext", "buttonAccept", "loading");
+			Prefabs.Wire(tutorial);
 			tutorial.buttonAccept.SetActive(false);
-			tutorial.loading = Prefabs.Child(go, "loading");
 			tutorial.loading.SetActive(false);
 
 			GameObject mapObject = new GameObject("Map");
@@ -548,16 +548,14 @@ public class MenuTests : GameTest
 
 		tutorial.NextPage();
 		tutorial.NextPage();
+		GameObject[] pages = tutorial.pages, dots = tutorial.dotsSelectors;
 		Assert.Equal(new[] { false, false, true, true, true, false, true },
-			new[] { tutorial.pages[0].activeSelf, tutorial.pages[1].activeSelf, tutorial.pages[2].activeSelf, tutorial.dotsSelectors[1].activeSelf,
-				tutorial.dotsSelectors[2].activeSelf, tutorial.buttonNext.activeSelf, tutorial.buttonAccept.activeSelf });
+			Active(pages[0], pages[1], pages[2], dots[1], dots[2], tutorial.buttonNext, tutorial.buttonAccept));
 		// Not the first run: closing goes back to page 1 and hides the window.
 		Singleton<GlobalOptions>.Instance.isFirstRun = false;
 		tutorial.CloseTutorial();
 		Assert.False(tutorial.gameObject.activeSelf);
-		Assert.Equal(new[] { true, false, false, true, false },
-			new[] { tutorial.pages[0].activeSelf, tutorial.pages[2].activeSelf, tutorial.dotsSelectors[2].activeSelf, tutorial.buttonNext.activeSelf,
-				tutorial.buttonAccept.activeSelf });
+		Assert.Equal(new[] { true, false, false, true, false }, Active(pages[0], pages[2], dots[2], tutorial.buttonNext, tutorial.buttonAccept));
 
 		// On the first run it shows the loading and loads the last level after 3 s.
 		tutorial.gameObject.SetActive(true);

@@ -86,6 +86,12 @@ public class StartTests : GameTest
 		Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);
 		EngineHost.Step(0.2f);
 		Assert.Equal("stage2", SceneManager.GetActiveScene().name);
+
+		// A stage scene records itself as the last level.
+		Build(() => new GameObject("Loader").AddComponent<Loader>().sceneName = "stage3");
+		EngineHost.Step(0.1f);
+		Assert.Equal("stage3", DataManager.Instance.Profile.LastLevelName);
+		Assert.Equal(3, LevelNamesSaver.GetStageNumber());
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using ChatServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -13,8 +12,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-	static JsonStoreServer chatServer;
-
 	public static int Main(string[] args)
 	{
 		string first = args.Length > 0 ? args[0] : "StartScene";
@@ -40,10 +37,6 @@ public static class Program
 			Console.WriteLine("[host] profile: level " + profile.level + ", experience " + profile.experience + ", DNA " + profile.freeDNA + ", free points " + profile.freePoints);
 		}
 		Console.WriteLine("[host] reached " + SceneManager.GetActiveScene().name + " (stage " + StageController.currentStage + ") after " + seconds + " s");
-		if (chatServer != null)
-		{
-			chatServer.Dispose();
-		}
 		return 0;
 	}
 
@@ -83,16 +76,8 @@ public static class Program
 		player.GetComponent<PlatformerCharacter2D>().Move(direction.x, direction.y);
 	}
 
-	/// <summary>Starts the chat and rating server stand-in the first time a scene holds a script
-	/// that talks to it, and points the code's host at it.</summary>
 	static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 	{
 		Debug.Log("[host] scene loaded: " + scene.name);
-		if (chatServer != null || (UnityEngine.Object.FindObjectOfType<WWWChat>() == null && UnityEngine.Object.FindObjectOfType<FirebaseRating>() == null))
-		{
-			return;
-		}
-		chatServer = new JsonStoreServer();
-		EngineHost.HostMap[new Uri(WWWChat.BASE_URL).Host] = chatServer.Start();
 	}
 }

@@ -58,11 +58,13 @@ public static class Scenes
 		battle.AddComponent<RectTransform>();
 		Prefabs.Child(battle, "leftContent").AddComponent<RectTransform>();
 		Prefabs.Child(battle, "rightContent").AddComponent<RectTransform>();
-		GameObject loader = Prefabs.Child(battle, "loader");
+		// A root object, so the loader stays up after the panel turns itself off.
+		GameObject loader = new GameObject("loader");
 		loader.AddComponent<CanvasGroup>();
 		Prefabs.Wire(loader.AddComponent<WaveLoaderController>());
 		loader.SetActive(false);
 		LoadBattleViewController view = battle.AddComponent<LoadBattleViewController>();
+		view.loader = loader;
 		// Each curve maps a random 0..1 to the stat a point goes to: 0 health, 1 force, 2 speed.
 		view.RandomCurves = new List<AnimationCurve>
 		{

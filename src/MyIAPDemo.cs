@@ -188,12 +188,26 @@ using UnityEngine.Purchasing;
 				{SettingStruct.InAppIDPackAmazonID1, AmazonApps.Name},
 				{SettingStruct.InAppIDPackWindowsID1, WindowsStore.Name}
 			});
+			builder.AddProduct(SettingStruct.InAppIDPack2, ProductType.Consumable, new IDs
+			{
+				{SettingStruct.InAppIDPackAppleID2, AppleAppStore.Name},
+				{SettingStruct.InAppIDPackGoogleID2, GooglePlay.Name},
+				{SettingStruct.InAppIDPackAmazonID2, AmazonApps.Name},
+				{SettingStruct.InAppIDPackWindowsID2, WindowsStore.Name}
+			});
 			builder.AddProduct(SettingStruct.InAppIDPack3, ProductType.Consumable, new IDs
 			{
 				{SettingStruct.InAppIDPackAppleID3, AppleAppStore.Name},
 				{SettingStruct.InAppIDPackGoogleID3, GooglePlay.Name},
 				{SettingStruct.InAppIDPackAmazonID3, AmazonApps.Name},
 				{SettingStruct.InAppIDPackWindowsID3, WindowsStore.Name}
+			});
+			builder.AddProduct(SettingStruct.InAppIDPack4, ProductType.Consumable, new IDs
+			{
+				{SettingStruct.InAppIDPackAppleID4, AppleAppStore.Name},
+				{SettingStruct.InAppIDPackGoogleID4, GooglePlay.Name},
+				{SettingStruct.InAppIDPackAmazonID4, AmazonApps.Name},
+				{SettingStruct.InAppIDPackWindowsID4, WindowsStore.Name}
 			});
 			builder.AddProduct(SettingStruct.InAppIDPack5, ProductType.Consumable, new IDs
 			{

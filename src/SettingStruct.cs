@@ -26,15 +26,23 @@ public struct SettingStruct
 
 	// Идентификаторы покупок в магазинах
 	public const string InAppIDPackAppleID1 = "apple_dna_pack_1";
+	public const string InAppIDPackAppleID2 = "apple_dna_pack_2";
 	public const string InAppIDPackAppleID3 = "apple_dna_pack_3";
+	public const string InAppIDPackAppleID4 = "apple_dna_pack_4";
 	public const string InAppIDPackAppleID5 = "apple_dna_pack_5";
 	public const string InAppIDPackGoogleID1 = "google_dna_pack_1";
+	public const string InAppIDPackGoogleID2 = "google_dna_pack_2";
 	public const string InAppIDPackGoogleID3 = "google_dna_pack_3";
+	public const string InAppIDPackGoogleID4 = "google_dna_pack_4";
 	public const string InAppIDPackGoogleID5 = "google_dna_pack_5";
 	public const string InAppIDPackAmazonID1 = "amazon_dna_pack_1";
+	public const string InAppIDPackAmazonID2 = "amazon_dna_pack_2";
 	public const string InAppIDPackAmazonID3 = "amazon_dna_pack_3";
+	public const string InAppIDPackAmazonID4 = "amazon_dna_pack_4";
 	public const string InAppIDPackAmazonID5 = "amazon_dna_pack_5";
 	public const string InAppIDPackWindowsID1 = "windows_dna_pack_1";
+	public const string InAppIDPackWindowsID2 = "windows_dna_pack_2";
 	public const string InAppIDPackWindowsID3 = "windows_dna_pack_3";
+	public const string InAppIDPackWindowsID4 = "windows_dna_pack_4";
 	public const string InAppIDPackWindowsID5 = "windows_dna_pack_5";
 }

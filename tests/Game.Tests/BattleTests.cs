@@ -21,6 +21,7 @@ public class BattleTests : GameTest
 		EngineHost.Frame();
 		DataManager.Instance.Profile.level = 20;
 		Tap(GameObject.Find("ButtonPlay").GetComponent<Button>());
+		CanvasGroup loader = Object.FindObjectOfType<LoadBattleViewController>().loader.GetComponent<CanvasGroup>();
 
 		ProfilesHolder holder = ProfilesHolder.Instance;
 		List<ProfileData> all = holder.AlliesProfiles.Concat(holder.EnemiesProfiles).ToList();
@@ -51,7 +52,14 @@ public class BattleTests : GameTest
 		EngineHost.Step(6.5f);
 		Assert.All(views, v => Assert.Equal(Status.Ready, v.status));
 		Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);
-		EngineHost.Step(2.5f);
+		// The loader stays up after the panel closes and fades in fully before the level loads.
+		float shown = 0f;
+		for (float t = 0f; t < 2.5f; t += EngineHost.FrameTime)
+		{
+			shown = SceneManager.GetActiveScene().name == "mainmenu" && loader.gameObject.activeInHierarchy ? loader.alpha : shown;
+			EngineHost.Frame();
+		}
+		Assert.Equal(1f, shown);
 		Assert.Equal("stage1", SceneManager.GetActiveScene().name);
 		Assert.NotNull(Object.FindObjectOfType<PlayerBacteria>());
 	}

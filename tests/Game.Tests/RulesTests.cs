@@ -278,11 +278,15 @@ public class RulesTests : GameTest
 		InternetCheck._internetOn = true;
 		RestoreHpWindowController window = Play.RestoreWindow(out GameObject restoreShop);
 		player.myHealth.SetValue(10f);
-		profile.freeDNA = 30;
+		// With no DNA, pack 1 only reaches the cost of 100, so pack 2 is the nearest; unpaid, it fails.
+		profile.freeDNA = 0;
+		window.BuyResurect();
+		Assert.Equal(SettingStruct.InAppIDPack2, MyIAPDemo.Instance.lastFailedProduct);
+		Assert.True(window.gameObject.activeSelf);
 		StoreStandIn.PayNextPurchase();
 		window.BuyResurect();
 		Assert.Equal(player.myHealth.maxValue, player.myHealth.GetValue());
-		Assert.Equal(30, profile.freeDNA);
+		Assert.Equal(StatCalculator.Instance.GetDNAInAppPacks().pack2 - 100, profile.freeDNA);
 		Assert.False(window.gameObject.activeSelf);
 		Assert.False(restoreShop.activeSelf);
 

@@ -48,7 +48,7 @@ public class ArtafactCreator : MonoBehaviour
         // Walks backwards so removing children never shifts the indices still to visit.
         for (int i=count-1 ; i>=0 ; i--)
         {
-            Destroy(transform.GetChild(i).gameObject);
+            DestroyImmediate(transform.GetChild(i).gameObject);
         }
     }
 }

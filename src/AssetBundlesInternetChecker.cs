@@ -41,9 +41,8 @@ public class AssetBundlesInternetChecker: MonoBehaviour
 					failed = true;
 					break;
 				}
-				// The timeout counts scaled time, while the pause between checks below counts
-				// unscaled time.
-				timer += Time.deltaTime;
+				// The timeout and the pause between checks below both count unscaled time.
+				timer += Time.unscaledDeltaTime;
 				yield return null;
 			}
 			
@@ -62,6 +61,7 @@ public class AssetBundlesInternetChecker: MonoBehaviour
                 {
 					isConnection = false;
 				}
+				www.Dispose();
 			}
 			
 			// With sendEventsCooldown, every check fires intReach. Otherwise only a change fires

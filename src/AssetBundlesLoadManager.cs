@@ -42,6 +42,7 @@ public class AssetBundlesLoadManager: MonoBehaviour
 	private float timeLoad = 0.01f;
 
 	private bool isCached;
+	private bool isReporting;
 
 	/// <summary>
 	/// Order matters: the cache is cleared before IsCached is read, and the stored version is
@@ -97,9 +98,10 @@ public class AssetBundlesLoadManager: MonoBehaviour
 			}
 
 			// Progress, speed and timer reporting run only when the package was not cached at
-			// startup.
-			if(!isCached)
+			// startup, and start once however often the download is retried.
+			if(!isCached && !isReporting)
             {
+				isReporting = true;
 				StartCoroutine(LoadingState());
 				StartCoroutine(TimerLoaded());
 			}

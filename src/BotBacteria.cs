@@ -146,14 +146,14 @@ public class BotBacteria : Bacterio, IDamageDeal {
         // for general visual
         newMaxValue = GlobalMaxForState + 1f;
         // The size window spans 10 levels ending at 10×stage+1. At stage 1 it is 1..11, so level 1
-        // gives 0 and level 10 gives 0.9.
+        // gives 0 and level 10 gives 0.9; a level below the window gives 0.
         newMinValue = newMaxValue - 10f;
 
         rawValue = 0f;
 
         rawValue = myLevel.GetValue();
 
-        percent = (rawValue - newMinValue) / (newMaxValue - newMinValue);
+        percent = Mathf.Max(0f, (rawValue - newMinValue) / (newMaxValue - newMinValue));
 
         Vector3 scaleNewVal = Vector3.one;
         scaleNewVal.x = 1f + 4f * percent;

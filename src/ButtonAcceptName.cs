@@ -6,7 +6,7 @@ public class ButtonAcceptName : MonoBehaviour {
 
     public InputField nameEditor;
 
-    void OnEnable () {
+    void Awake () {
 		gameObject.GetComponent<Button>().onClick.AddListener(() =>
 		{
             // An empty field leaves the stored name unchanged and plays no sound. The tap is not

@@ -17,10 +17,11 @@ public class ButtonHealthGain : MonoBehaviour {
 	public GameObject storePanel;
 
     List<string> inventory;
+    UnityEngine.Events.UnityAction<float> shadowListener;
 	public string bottleId = string.Empty;
 
 	void OnEnable(){
-		sliderShadow.onValueChanged.AddListener (delegate(float val) {
+		sliderShadow.onValueChanged.AddListener (shadowListener = delegate(float val) {
 			// The counter and the button are usable only while the shadow slider reads exactly 0.
 			counterObj.SetActive(val == 0);
 			gameObject.GetComponent<Button>().interactable = (val == 0);
@@ -82,6 +83,7 @@ public class ButtonHealthGain : MonoBehaviour {
 
     void OnDisable()
     {
+        sliderShadow.onValueChanged.RemoveListener(shadowListener);
         if (DataManager.Instance.Profile != null)
         {
             DataManager.Instance.Profile.onBottleChange.RemoveListener(RefreshState);

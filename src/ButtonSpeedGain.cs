@@ -13,6 +13,7 @@ public class ButtonSpeedGain : MonoBehaviour {
     public GameObject storePanel;
 
     List<string> inventory;
+    UnityEngine.Events.UnityAction<float> shadowListener;
     public string bottleId = string.Empty;
     
     /// <summary>
@@ -21,7 +22,7 @@ public class ButtonSpeedGain : MonoBehaviour {
     /// </summary>
     void OnEnable(){
 		
-		sliderShadow.onValueChanged.AddListener (delegate(float val) {
+		sliderShadow.onValueChanged.AddListener (shadowListener = delegate(float val) {
 			// The counter and the button are usable only while the shadow slider reads exactly 0.
 			counterObj.SetActive(val == 0);
 			gameObject.GetComponent<Button>().interactable = (val == 0);
@@ -84,6 +85,7 @@ public class ButtonSpeedGain : MonoBehaviour {
 
     void OnDisable()
     {
+        sliderShadow.onValueChanged.RemoveListener(shadowListener);
         if (DataManager.Instance.Profile != null)
         {
             DataManager.Instance.Profile.onBottleChange.RemoveListener(RefreshState);

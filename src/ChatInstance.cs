@@ -43,6 +43,11 @@ public class ChatInstance : MonoBehaviour
 		m_RateManager.SaveToPrefs(KEYMANAGER);
 	}
 
+	void OnEnable()
+	{
+		Instance = this;
+	}
+
 	void OnDisable()
 	{
 		Instance = null;

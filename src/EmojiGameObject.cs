@@ -22,7 +22,6 @@ public class EmojiGameObject : GameItem
 		m_Transform.localScale  = Vector3.zero;
 		IsActive                = true;
 		m_RelativeRotation      = Quaternion.identity;
-		m_LifeTime              = 2;
 	}
 
 	void OnDisable()

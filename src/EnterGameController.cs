@@ -88,6 +88,7 @@ using UnityEngine.Events;
             if (timerSpell != null)
             {
                 timerSpell.onEnd.RemoveListener(new UnityAction(ShowBanner));
+                timerSpell.onTick.RemoveListener(TimerTickHandler);
             }
 
             if (joystik != null)

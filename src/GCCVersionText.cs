@@ -16,7 +16,7 @@ public class GCCVersionText : MonoBehaviour
 			string value = GCCconfigsHandler.version_congig_save;
 
 			// Leaves the label blank when the stored value is empty or "error".
-			if (!value.Equals("error") && !string.IsNullOrEmpty (value)) 
+			if (!string.IsNullOrEmpty (value) && !value.Equals("error")) 
 			{
 				labelVer.text = "ver. " + value;
 			}

@@ -67,12 +67,11 @@ public class InternetCheck : MonoBehaviour
 
 			// connection can be checked only from MAIN thread, so we can use any condition OR method to determine if we should ping or not
 			if (InternetPossible ()) {
-				CheckInternetConnection ();
+				yield return StartCoroutine(ProcessCheckInternetConnection ());
 			} else {
 				InternetIsNotAvailable ();
 			}
-            // Copied before the started request finishes, so INTERNET can lag one poll behind
-            // _internetOn.
+            // Copied after the check has finished, so the next one starts only then.
             INTERNET = _internetOn;
             // wait at least couple of seconds
             yield return new WaitForSecondsRealtime (waitingTime);
@@ -109,6 +108,7 @@ public class InternetCheck : MonoBehaviour
 
         StartCoroutine(WaitForRequest(www));
         yield return StartCoroutine(WaitForRequest(www));
+        www.Dispose();
         if (isConnected == true)
         {
 

@@ -19,7 +19,7 @@ public class InternetConnection : Singleton<InternetConnection>
         return internetState;
     }
 
-    private void Awake()
+    private void OnEnable()
     {
         StartCoroutine("CheckConnectionToMasterServer");
     }
@@ -34,8 +34,7 @@ public class InternetConnection : Singleton<InternetConnection>
 
             WWW www = new WWW("http://www.google.com");
             
-            // The timeout adds up scaled Time.deltaTime. At a timeScale of 0 it never passes
-            // maxLoadTime, so only the request finishing ends this loop.
+            // The timeout adds up unscaled time, so it also passes while the game is paused.
             while (!www.isDone)
             {
                 if (timer > maxLoadTime)
@@ -43,7 +42,7 @@ public class InternetConnection : Singleton<InternetConnection>
                     failed = true;
                     break;
                 }
-                timer += Time.deltaTime;
+                timer += Time.unscaledDeltaTime;
                 yield return null;
             }
 
@@ -74,6 +73,8 @@ public class InternetConnection : Singleton<InternetConnection>
                 {
                     internetState = false;
                 }
+                www.Dispose();
+                CheckedInternetEvent.Invoke(internetState);
             }
 
             float timeCooldown = 0f;
@@ -89,7 +90,7 @@ public class InternetConnection : Singleton<InternetConnection>
 
     private void OnDisable()
     {
-        // This name must match the one passed to StartCoroutine in Awake.
+        // This name must match the one passed to StartCoroutine in OnEnable.
         StopCoroutine("CheckConnectionToMasterServer");
     }
 }

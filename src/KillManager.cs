@@ -39,6 +39,7 @@ public class KillManager : MonoBehaviour
         CheckOrAddKill(killer, prey);
 
         Kills[killer][prey] = Kills[killer][prey] + 1;
+        UpdateViewKills();
     }
 
     void UpdateViewKills()

@@ -45,6 +45,12 @@ public class MyGameChatBot : MonoBehaviour
 		StopAllCoroutines();
 	}
 
+	void OnDestroy()
+	{
+		if (ChatInstance.Instance)
+			ChatInstance.Instance.OnSend -= OnSendHandler;
+	}
+
     void OnSendHandler(EmojiBase emo, string userName, GameObject o)
 	{
 		if (!m_Player.IsActive) return;

@@ -691,13 +691,11 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 
 
-		// From level 4 to level 9 inclusive, incoming damage is scaled by 0.0001, so 1000 damage
-		// removes 0.1 health.
 		if (myLevel.GetValue() >= 4f && myLevel.GetValue() <= 9)
 
 		{
 
-			myHealth.DecValue(dmg * 0.0001f);
+			myHealth.DecValue(dmg);
 
 		}
 
@@ -897,9 +895,10 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 		PlayerPrefs.SetInt(SettingStruct.IDPlayerLastLostEXP, lastLostEXP);
 
-		// The killer's name is read from lastToucher's NameObject with no null check, unlike the
-		// guarded lookup in Die.
-		PlayerPrefs.SetString(SettingStruct.IDLastPlayerKiller, lastToucher.GetComponentInChildren<NameObject>().GetName());
+		// The killer's name is stored only when lastToucher has a NameObject, as in Die.
+		NameObject killerName = lastToucher.GetComponentInChildren<NameObject>();
+
+		if (killerName != null) PlayerPrefs.SetString(SettingStruct.IDLastPlayerKiller, killerName.GetName());
 
 	}
 
@@ -1435,10 +1434,10 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 		{
 
-			// CancelInvoke with no arguments cancels every pending Invoke on this component,
-			// including a pending DeativatePowerAtack. While shaking continues, the level grant
-			// keeps being pushed back until one second after the last strong shake.
-			CancelInvoke();
+			// Only the pending Cheat is cancelled, so a pending DeativatePowerAtack still runs. While
+			// shaking continues, the level grant keeps being pushed back until one second after the
+			// last strong shake.
+			CancelInvoke("Cheat");
 
 			Invoke("Cheat", 1);
 

@@ -164,7 +164,7 @@ public class PlayerGlobalRating : Singleton<PlayerGlobalRating>
 
         foreach(var pg in m_ListProfiles)
         {
-            if (pg.uid.Equals(uid))
+            if (uid.Equals(pg.uid))
             {
                 contains = true;
                 break;
@@ -185,7 +185,7 @@ public class PlayerGlobalRating : Singleton<PlayerGlobalRating>
     {
         foreach(var pg in m_ListProfiles)
         {
-            if (pg.uid.Equals(uid))
+            if (uid.Equals(pg.uid))
             {
                 return pg;
             }

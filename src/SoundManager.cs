@@ -55,8 +55,6 @@ public class SoundManager : MonoBehaviour
 
 	void Awake()
 	{
-		isInit = false;
-
 		//if instance does not already exist set instance to this object
 		if(Instance == null)
 		{
@@ -70,6 +68,8 @@ public class SoundManager : MonoBehaviour
 			Destroy(gameObject);
 			return;
 		}
+
+		isInit = false;
 
 		audioClips = new Dictionary<string, AudioClip>();
 		//Convert Array into Dictionary list

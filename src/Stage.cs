@@ -12,8 +12,8 @@ public class Stage : BaseStat {
 
 	public override void SetValue(float value)
 	{
-		// Strict greater-than: a value of exactly maxValue does not raise onFull.
-		if(value > maxValue)
+		// Values at or above max clamp and raise onFull, and values at or below min raise onEnd.
+		if(value >= maxValue)
 		{
 			base.SetValue(maxValue);		
 			onFull.Invoke(rawValue);

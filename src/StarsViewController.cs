@@ -40,7 +40,7 @@ public class StarsViewController : MonoBehaviour {
 			stars [i].colors = selected;
 			currenStars = i+1;
 		}
-		for (int t = stars.Count-1 ; t > value -1 ; t--) {
+		for (int t = stars.Count-1 ; t > currenStars -1 ; t--) {
 			stars [t].colors = unselected;
 		}
 	}

@@ -143,9 +143,8 @@ public class WWWChat : Singleton<WWWChat>
                 }
             }
 
+            m_History.SaveToPrefs(HISTORYKEY);
         }, null));
-
-        m_History.SaveToPrefs(HISTORYKEY);
     }
 
     //--------------------------------------------------------------

@@ -67,9 +67,10 @@ public class WWWChatUIController : MonoBehaviour
             using (var sr = new StringReader(ta.text))
             {
                 var line = sr.ReadLine();
-                while (line != null && line.Length > 1)
+                while (line != null)
                 {
-                    censoredWords.Add(line);
+                    if (line.Length > 1)
+                        censoredWords.Add(line);
                     line = sr.ReadLine();
                 }
             }

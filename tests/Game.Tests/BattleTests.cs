@@ -121,6 +121,9 @@ public class BattleTests : GameTest
 		player.myHealth.SetValue(100f);
 		EngineHost.Step(1f);
 		Assert.Equal(100f + stats.CalcHpRegen(player.myHealth.maxValue), player.myHealth.GetValue(), 3);
+		float health = player.myHealth.GetValue();
+		player.myShield.Apply(30f, Object.FindObjectOfType<BotBacteria>().gameObject);
+		Assert.Equal(health - 30f, player.myHealth.GetValue(), 3);
 
 		// The shake cheat is off in the balance config; the cheat menu still levels up.
 		EngineServices.Acceleration = new Vector3(3f, 3f, 0f);
@@ -175,6 +178,13 @@ public class BattleTests : GameTest
 		Assert.True(boss == null);
 		Assert.Equal(dna + StatCalculator.Instance.GetRewardDNAByKillBoss(), Play.Profile.freeDNA);
 		Assert.Equal(1, PlayerPrefs.GetInt(SettingStruct.IDBossesKilled));
+
+		// A stage-one bot below stage 2's size window keeps its smallest size.
+		Random.InitState(1);
+		BotBacteria small = Object.Instantiate(Prefabs.Bot(1, Prefabs.UIBar())).GetComponent<BotBacteria>();
+		EngineHost.Frame();
+		Assert.InRange(small.myLevel.GetValue(), 2f, 10f);
+		Assert.Equal(Vector3.one, small.transform.localScale);
 	}
 
 	[Fact]

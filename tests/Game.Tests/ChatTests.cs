@@ -120,6 +120,12 @@ public class ChatTests : T2Test
 		Assert.Equal("Player: oops", Texts(view.ContentPanel)[4]);
 		Assert.Equal(2, ChatInstance.Instance.RateList[0].m_UsedCount);
 		Assert.Equal(2, ChatInstance.Instance.RateList[1].m_UsedCount);
+		// Turned off and on again, the chat still sends.
+		ChatInstance chat = ChatInstance.Instance;
+		chat.gameObject.SetActive(false);
+		chat.gameObject.SetActive(true);
+		Tap(view.m_RateButtonHolder.GetChild(0).GetComponent<Button>());
+		Assert.Equal("Player: wow", Texts(view.ContentPanel)[5]);
 
 		// The counts come back on the next launch of the same version, and not after an update.
 		EngineHost.Reset();
@@ -196,6 +202,9 @@ public class ChatTests : T2Test
 		Send(HttpMethod.Post, server, "onlinechat.json", "{\"author\":\"Bob\",\"timestamp\":{\".sv\":\"timestamp\"},\"value\":\"heck no\"}");
 		EngineHost.Step(11f);
 		Assert.Equal(new[] { "Tester: hi '****' you", "Bob: **** no" }, Texts(ui.ContentPanel));
+		HistoryList saved = new HistoryList();
+		saved.LoadFromPrefs("ONLINECHATKEY");
+		Assert.Equal(2, saved.m_HistoryList.Count);
 		Assert.Equal("1", ui.MsgCountText.text);
 		Assert.Equal(1f, ui.Notify.alpha);
 		ui.ShowWindow();
@@ -246,6 +255,8 @@ public class ChatTests : T2Test
 	public void GlobalRatingSendsOwnDataAndFillsTheTableByScore()
 	{
 		using JsonStoreServer server = Server();
+		// A profile without a uid is another player's.
+		Send(HttpMethod.Put, server, "users/a0.json", "{\"score\":50,\"level\":1,\"winCount\":0,\"loseCount\":0,\"playerName\":\"Cid\"}");
 		Send(HttpMethod.Put, server, "users/u1.json", "{\"uid\":\"u1\",\"score\":500,\"level\":7,\"winCount\":3,\"loseCount\":1,\"playerName\":\"Ann\"}");
 		Send(HttpMethod.Put, server, "users/u2.json", "{\"uid\":\"u2\",\"score\":100,\"level\":2,\"winCount\":0,\"loseCount\":0,\"playerName\":\"Bob\"}");
 		Build(() => new GameObject("DataManager").AddComponent<DataManager>());
@@ -267,8 +278,8 @@ public class ChatTests : T2Test
 		Assert.False(view.m_Loading.activeSelf);
 		Assert.False(view.m_Warning.activeSelf);
 		RatingView[] rows = view.m_ContentHolder.GetComponentsInChildren<RatingView>();
-		Assert.Equal(new[] { "Ann", "Tester", "Bob" }, Array.ConvertAll(rows, r => r.m_Nick.text));
-		Assert.Equal(new[] { "500", "300", "100" }, Array.ConvertAll(rows, r => r.m_Score.text));
+		Assert.Equal(new[] { "Ann", "Tester", "Bob", "Cid" }, Array.ConvertAll(rows, r => r.m_Nick.text));
+		Assert.Equal(new[] { "500", "300", "100", "50" }, Array.ConvertAll(rows, r => r.m_Score.text));
 		Assert.Equal("3/1", rows[0].m_WinLose.text);
 		Assert.Equal(75.0.ToString("F1") + "%", rows[0].m_WinRate.text);
 		Assert.Equal(0.0.ToString("F1") + "%", rows[2].m_WinRate.text);

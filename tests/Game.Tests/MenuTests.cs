@@ -131,6 +131,15 @@ public class MenuTests : GameTest
 		Assert.Matches(new Regex("^[A-Z][a-z]+([5-9][0-9][0-9]|1[0-9]{3})$"), field.text);
 		Tap(accept);
 		Assert.Equal(field.text, data.Profile.nameUser);
+		// Turned off and on again, the button still answers a tap once.
+		int taps = Taps(SoundManager.Instance, "tap");
+		for (int i = 0; i < 2; i++)
+		{
+			accept.gameObject.SetActive(false);
+			accept.gameObject.SetActive(true);
+		}
+		Tap(accept);
+		Assert.Equal(taps + 1, Taps(SoundManager.Instance, "tap"));
 		// An empty field changes nothing.
 		string name = field.text;
 		field.text = string.Empty;

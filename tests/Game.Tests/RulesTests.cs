@@ -32,7 +32,7 @@ public class RulesTests : GameTest
 			full.AddListener(v => raised.Add("full " + v));
 			end.AddListener(v => raised.Add("end " + v));
 			stat.SetValue(40f);
-			stat.IncValue(100f);
+			stat.IncValue(60f);
 			stat.IncValue(5f);
 			stat.DecValue(500f);
 			Assert.Equal(new[] { "change 40", "change 100", "full 100", "full 100", "change 0", "end 0" }, raised);
@@ -121,6 +121,14 @@ public class RulesTests : GameTest
 		EngineHost.Step(0.5f);
 		Assert.Equal(70f, Game.Instance.player.myExp.GetValue());
 		Assert.Equal(11f, Game.Instance.player.myLevel.GetValue());
+
+		// Killed by something without a name: the death counts and the last named killer stays.
+		player = Game.Instance.player;
+		Play.Kill(player, new GameObject("Hazard"));
+		Assert.False(player.isActive);
+		Assert.Equal(2, PlayerPrefs.GetInt(SettingStruct.IDPlayerDeath));
+		Assert.Equal(killer, PlayerPrefs.GetString(SettingStruct.IDLastPlayerKiller));
+		Assert.Single(murders);
 	}
 
 	[Fact]

@@ -186,6 +186,16 @@ public class StartTests : GameTest
 			Assert.Equal("bundle-first", SceneManager.GetActiveScene().name);
 			// Offline, the speed reads 0 and the time left 59:59.
 			Assert.Equal(new[] { "progress 1", "0 KB/s", "59:59" }, reports.GetRange(reports.Count - 3, 3));
+
+			// Online, however often the download is retried, one timer counts: 12 MB in 3 s.
+			EngineHost.Reset();
+			File.Delete(folder + "package");
+			AssetBundlesInternetChecker.isConnection = true;
+			RunBundles(url, 3, null);
+			EngineHost.Step(2f);
+			File.WriteAllBytes(folder + "package", new byte[] { 1, 2, 3 });
+			EngineHost.Step(0.2f);
+			Assert.Equal(new[] { "progress 1", "4 MB/s", "00:00" }, reports.GetRange(reports.Count - 3, 3));
 		}
 		finally
 		{
@@ -263,6 +273,16 @@ public class StartTests : GameTest
 			Assert.Equal("result: False", label.text);
 			Assert.False(InternetCheck.internetOn);
 			Assert.False(InternetConnection.Instance.internetStatus());
+		}
+		// Turned off and on again, InternetConnection checks once more.
+		using (LocalPage page = new LocalPage("<html itemtype=\"http://schema.org/WebPage\"></html>"))
+		{
+			EngineHost.HostMap["www.google.com"] = page.Url;
+			InternetConnection connection = InternetConnection.Instance;
+			connection.gameObject.SetActive(false);
+			connection.gameObject.SetActive(true);
+			EngineHost.Step(0.5f);
+			Assert.True(connection.internetStatus());
 		}
 		InternetCheck._internetOn = false;
 	}

@@ -8,7 +8,7 @@ public class Names : Singleton<Names> {
 
 	private string path;
 	private string fileInfo;
-	private TextAsset textXml;
+	private TextAsset textJson;
 	private string fileName;
 	public List<string> nameList = new List<string>();
 
@@ -20,17 +20,17 @@ public class Names : Singleton<Names> {
 	{
 		readyToWork = false;
 		fileName = "namesjson";
-		loadXMLFromAssest();
-		readXml();
+		loadJsonFromAsset();
+		readJson();
 	}
-	private void loadXMLFromAssest()
+	private void loadJsonFromAsset()
 	{
-		textXml = (TextAsset)Resources.Load(fileName, typeof(TextAsset));
+		textJson = (TextAsset)Resources.Load(fileName, typeof(TextAsset));
 	}
 
-	private void readXml()
+	private void readJson()
 	{
-		JsonUtility.FromJsonOverwrite (textXml.text, this);
+		JsonUtility.FromJsonOverwrite (textJson.text, this);
 		this.readyToWork = true;
 	}
 

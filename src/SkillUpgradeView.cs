@@ -141,7 +141,7 @@ public class SkillUpgradeView : MonoBehaviour
 			RaiseAcid();				
 			break;
 		case 1:
-			RaiseDouble();				
+			RaiseShield();				
 			break;
 		case 2:
 			RaiseFreeze();				
@@ -172,7 +172,7 @@ public class SkillUpgradeView : MonoBehaviour
 		}
     }
 
-    private void RaiseDouble()
+    private void RaiseShield()
     {
         if (DataManager.Instance.Profile.freeDNA >= GetCostSkillValue() 
             && DataManager.Instance.Profile.powerSkillPoints < 30)

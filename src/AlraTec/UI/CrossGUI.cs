@@ -28,12 +28,12 @@ namespace AlraTec.UI
             
             // With a wide camera the dialog is sized from screen height so it stays on screen;
             // without a current camera it uses screen width.
-            var leftClosed = false;
+            var isWide = false;
             if (Camera.current != null)
             {
-                leftClosed = Camera.current.aspect > 1f;
+                isWide = Camera.current.aspect > 1f;
             }
-            float width = leftClosed ? Screen.height : Screen.width;
+            float width = isWide ? Screen.height : Screen.width;
             // Dialog is twice as wide as tall, e.g. 1080 wide gives 540 high, centered on screen.
             var height = width / 2f;
             
@@ -65,11 +65,11 @@ namespace AlraTec.UI
             var banner = new Rect((Screen.width / 2) - 160, Screen.height - 60, 320, 60);
             // Cross offset grows to 25 when the screen is exactly 320 wide, keeping it inside the
             // banner.
-            var height = Screen.width == banner.width ? 25 : 20;
+            var crossOffset = Screen.width == banner.width ? 25 : 20;
 
             GUI.Box(banner, string.Empty);
             // Label style drops the button background so only the cross texture shows.
-            if (GUI.Button(new Rect(banner.width + banner.x - height, banner.y - 10, 30, 30), mockCrossTexture, new GUIStyle(GUI.skin.label)))
+            if (GUI.Button(new Rect(banner.width + banner.x - crossOffset, banner.y - 10, 30, 30), mockCrossTexture, new GUIStyle(GUI.skin.label)))
             {
                 Ad.OnCrossClicked();
             }

@@ -277,10 +277,7 @@ public class RateUsWindowController : MonoBehaviour
 	/// </summary>
 	public static string GetStoreUrl(string iTunesAppId, string googlePlayMarketAppBundleId)
 	{
-		string url = string.Empty;
-		url = string.Format ("https://play.google.com/store/apps/details?id={0}", WWW.EscapeURL (googlePlayMarketAppBundleId));
-
-		return url;
+		return string.Format ("https://play.google.com/store/apps/details?id={0}", WWW.EscapeURL (googlePlayMarketAppBundleId));
 	}
 	
 	/// <summary>

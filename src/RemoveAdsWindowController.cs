@@ -169,8 +169,7 @@ public class RemoveAdsWindowController : MonoBehaviour
         get
         {
             // Looked up on every call; IsLoad is true only while StartScene is loaded.
-            Scene scene = SceneManager.GetSceneByName("StartScene");
-            nextScene= scene;
+            nextScene= SceneManager.GetSceneByName("StartScene");
             return nextScene;
         }
     }

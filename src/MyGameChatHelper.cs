@@ -8,16 +8,16 @@ public class MyGameChatHelper : MonoBehaviour
 	{
 		// A sender with a Player gets party styling. No sender logs by name. A sender without
 		// Player is not logged.
-		ChatInstance.Instance.OnSend += (e, arg2, arg) =>
+		ChatInstance.Instance.OnSend += (e, senderName, sender) =>
 		{
-			if (arg)
+			if (sender)
 			{
-				var p = arg.GetComponent<PlayerBacteria>();
+				var p = sender.GetComponent<PlayerBacteria>();
 				if (p) 
 					m_ChatController.AddNewMessage (e, p);
 			}
 			else
-				m_ChatController.AddNewMessage (e, arg2);		
+				m_ChatController.AddNewMessage (e, senderName);		
 		};
 	}
 }

@@ -69,8 +69,6 @@ public class EmojiRateManager
 
 	private bool ContainsId(int id)
 	{
-		bool result = false;
-		
 		if (m_RateList == null) return false;
 		
 		foreach (EmojiRate e in m_RateList)
@@ -79,7 +77,7 @@ public class EmojiRateManager
 				return true;
 		}
 		
-		return result;
+		return false;
 	}
 
     public void LoadFromPrefs(string key)

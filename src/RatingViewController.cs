@@ -109,7 +109,7 @@ public class RatingViewController : MonoBehaviour
         float wr = data.winCount + data.loseCount;
         if (wr > 0)
         {
-            wr = ((float)data.winCount / wr) * 100f;
+            wr = (data.winCount / wr) * 100f;
         }
 
         view.m_WinRate.text = string.Format("{0:F1}%", wr);

@@ -101,9 +101,7 @@ public class UIInBacter : MonoBehaviour {
 
 	public void ShowSlider()
 	{
-		bool isActiveGlobal = true;
-
-		hpSlider.gameObject.SetActive(isActiveGlobal && needShowSlider);
+		hpSlider.gameObject.SetActive(needShowSlider);
 	}
 
 	public void HideSlider()

@@ -843,7 +843,7 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 		// 1200 before and 900 after stores 300.
 		lastLostEXP = (int)myExp.GetValue();
 
-		myExp.SetValue(StatCalculator.Instance.GetLostByDeathEXP(profile.experience));
+		myExp.SetValue(StatCalculator.Instance.GetExperienceAfterDeath(profile.experience));
 
 		lastLostEXP -= (int)myExp.GetValue();
 
@@ -1072,9 +1072,9 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 
 
-		// Kostilek calls SetupCharacteristics, which sets isSetup to true and back to false. The
+		// SaveToProfile calls SetupCharacteristics, which sets isSetup to true and back to false. The
 		// isSetup check above therefore stops re-entry while a setup is running.
-		Kostilek();
+		SaveToProfile();
 
 		needSave = true;
 
@@ -1082,7 +1082,7 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 
 
-	void Kostilek()
+	void SaveToProfile()
 
 	{
 

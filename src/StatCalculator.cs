@@ -282,7 +282,7 @@ public class StatCalculator : Singleton<StatCalculator>
 	/// <summary>
 	/// The experience kept after a death.
 	/// </summary>
-	public float GetLostByDeathEXP(float experience)
+	public float GetExperienceAfterDeath(float experience)
 	{
 		return experience * (1f - Config.deathLostExperiencePercent / 100f);
 	}

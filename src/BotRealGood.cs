@@ -135,7 +135,7 @@ public class BotRealGood : Bacterio, IDamageDeal
         {
             // Each roll is a float in [0, freePoint] and the cast truncates it before it is
             // subtracted. For level 45 with 44 points, an agility roll of 30.7 leaves 14.
-            myAgilityStat.rawValue = UnityEngine.Random.Range(0f, (float)freePoint);
+            myAgilityStat.rawValue = UnityEngine.Random.Range(0f, freePoint);
             freePoint -= (int)myAgilityStat.rawValue;
 
             // Truncation keeps freePoint from going negative here. The clamp still guarantees the
@@ -145,7 +145,7 @@ public class BotRealGood : Bacterio, IDamageDeal
                 freePoint = 0;
             }
 
-            myConstitutionStat.rawValue = UnityEngine.Random.Range(0f, (float)freePoint);
+            myConstitutionStat.rawValue = UnityEngine.Random.Range(0f, freePoint);
             freePoint -= (int)myConstitutionStat.rawValue;
 
             if (freePoint < 0)
@@ -154,7 +154,7 @@ public class BotRealGood : Bacterio, IDamageDeal
             }
 
             // Strength takes its roll from whatever is left, so it tends to get the fewest points.
-            myStrengthStat.rawValue = UnityEngine.Random.Range(0f, (float)freePoint);
+            myStrengthStat.rawValue = UnityEngine.Random.Range(0f, freePoint);
         }
 
         // The kill reward is keyed by level, so higher bots pay more.
@@ -185,39 +185,39 @@ public class BotRealGood : Bacterio, IDamageDeal
 
         // Stat visuals are normalised against 10 points per stage. At stage 3 a base strength of
         // 15 gives progress 0.5. Values above the cap give progress above 1.
-        float stt = 10 * StageController.currentStage;
+        float maxForStage = 10 * StageController.currentStage;
 
-        float minUIS = 0;
-        float maxS = stt;
-        float rawS = 0f;
+        float minValue = 0;
+        float maxValue = maxForStage;
+        float rawValue = 0f;
 
-        rawS = myStrengthStat.GetBaseValue();
-        float res = (rawS - minUIS) / (maxS - minUIS);
-        weaponVisual.SetVisualStateByProgress(res, 0);
+        rawValue = myStrengthStat.GetBaseValue();
+        float percent = (rawValue - minValue) / (maxValue - minValue);
+        weaponVisual.SetVisualStateByProgress(percent, 0);
 
-        rawS = myConstitutionStat.GetBaseValue();
-        res = (rawS - minUIS) / (maxS - minUIS);
-        healthVisual.SetVisualStateByProgress(res, 0);
+        rawValue = myConstitutionStat.GetBaseValue();
+        percent = (rawValue - minValue) / (maxValue - minValue);
+        healthVisual.SetVisualStateByProgress(percent, 0);
 
-        rawS = myAgilityStat.GetBaseValue();
-        res = (rawS - minUIS) / (maxS - minUIS);
-        speedVisual.SetVisualStateByProgress(res, 0);
+        rawValue = myAgilityStat.GetBaseValue();
+        percent = (rawValue - minValue) / (maxValue - minValue);
+        speedVisual.SetVisualStateByProgress(percent, 0);
 
         dnaSlot.SetVisualState(UnityEngine.Random.Range(0, 4), 0);
 
         // scale
-        float maxL = 10 * StageController.currentStage + 1;
-        float maxSL = maxL - 10;
-        float rawL = myLevel.GetValue();
+        float maxLevel = 10 * StageController.currentStage + 1;
+        float minLevel = maxLevel - 10;
+        float level = myLevel.GetValue();
         // The level is mapped onto the last 10 levels of the stage and clamped to 0..1. At stage
-        // 5, maxL is 51 and maxSL is 41, so level 46 gives 0.5. Anything at or below 41 gives 0.
-        float resL = Mathf.Clamp((rawL - maxSL) / (maxL - maxSL), 0, 1);
+        // 5, maxLevel is 51 and minLevel is 41, so level 46 gives 0.5. Anything at or below 41 gives 0.
+        float levelPercent = Mathf.Clamp((level - minLevel) / (maxLevel - minLevel), 0, 1);
 
         Vector3 newScale = Vector3.one;
         // The scale grows linearly from 1 at the bottom of the band to 5 at the top.
-        newScale.x = 1 + 4 * resL;
-        newScale.y = 1 + 4 * resL;
-        newScale.z = 1 + 4 * resL;
+        newScale.x = 1 + 4 * levelPercent;
+        newScale.y = 1 + 4 * levelPercent;
+        newScale.z = 1 + 4 * levelPercent;
 
         transform.localScale = newScale;
 
@@ -330,13 +330,13 @@ public class BotRealGood : Bacterio, IDamageDeal
 
     public void OutDamage(float dmg, GameObject from, GameObject to)
     {
-        TakeDamage th = to.transform.GetComponentInChildren<TakeDamage>();
-        if (th == null)
+        TakeDamage toReceive = to.transform.GetComponentInChildren<TakeDamage>();
+        if (toReceive == null)
         {
             return;
         }
 
-        th.Apply(dmg, from);
+        toReceive.Apply(dmg, from);
     }
 
     void UpdateUiVision()

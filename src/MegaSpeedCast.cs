@@ -66,13 +66,13 @@ public class MegaSpeedCast : SpellCast {
 
 
             // The prefab must carry a SmallSpeedEffect component.
-            var acidEffect = go.GetComponent<SmallSpeedEffect>();
+            var freezeEffect = go.GetComponent<SmallSpeedEffect>();
 
-            acidEffect.duration = duration;
+            freezeEffect.duration = duration;
             // The slowdown is a negative bonus: damage 25 on a base of 8 gives -2.
-            acidEffect.bonus = -1 * (damage / 100) * targetEffect.GetBaseValue();
-            acidEffect.target = other;
-            acidEffect.Activate();
+            freezeEffect.bonus = -1 * (damage / 100) * targetEffect.GetBaseValue();
+            freezeEffect.target = other;
+            freezeEffect.Activate();
         }
     }
     

@@ -54,7 +54,7 @@ public class AcidCast : SpellCast {
         // Needs at least one event, both Health and TakeDamage under the target, and a target
         // other than the caster.
         if (numCollisionEvents > 0 && health != null && targetEffect != null && other != master) {
-            var go = Instantiate(acidPrefab, other.transform.position, Quaternion.identity) as GameObject;
+            var go = Instantiate(acidPrefab, other.transform.position, Quaternion.identity);
             // Parented so the acid follows the target and is destroyed with it.
             go.transform.parent = other.transform;
             // Resetting after parenting makes the acid match the target's scale.

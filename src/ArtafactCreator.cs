@@ -27,7 +27,7 @@ public class ArtafactCreator : MonoBehaviour
 
             // Int Random.Range excludes the max, so any prefab index is valid; an empty array
             // throws here.
-            Transform tr = Instantiate(prefab[Random.Range(0, prefab.Length)] , pos , Quaternion.identity) as Transform;
+            Transform tr = Instantiate(prefab[Random.Range(0, prefab.Length)] , pos , Quaternion.identity);
             tr.parent = transform;
 
             tr.localScale = Vector3.one/2;

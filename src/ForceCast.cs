@@ -38,7 +38,7 @@ public class ForceCast : SpellCast {
     protected override void Cast() {
         Debug.Log("Cast ACID");
         // Spawned at the caster and parented to it, so the field moves with the caster.
-        var go = Instantiate(forcePrefab, master.transform.position, Quaternion.identity) as GameObject;
+        var go = Instantiate(forcePrefab, master.transform.position, Quaternion.identity);
         go.transform.parent = master.transform;
         go.transform.localScale = Vector3.one;
         var forceEffect = go.GetComponent<ForceTimed>();

@@ -59,7 +59,7 @@ public class MegaSpeedCast : SpellCast {
       
         // Needs at least one collision event and a target other than the one who placed the mine.
         if (numCollisionEvents > 0 && targetEffect != null && other != master) {
-            var go = Instantiate(freezePrefab, other.transform.position, Quaternion.identity) as GameObject;
+            var go = Instantiate(freezePrefab, other.transform.position, Quaternion.identity);
             go.transform.parent = other.transform;
             // Resetting after parenting makes the effect match the target's scale.
             go.transform.localScale = Vector3.one;

@@ -13,7 +13,7 @@ public class SmallSpeedCast : SpellCast {
     protected override void Cast()
     {
         Debug.Log("Cast smallspeed");
-        var eff = Instantiate(smallspeedPrefab, master.transform.position, Quaternion.identity) as GameObject;
+        var eff = Instantiate(smallspeedPrefab, master.transform.position, Quaternion.identity);
         // Parenting under master puts the effect among master's children, where a new effect's
         // Activate looks for the ones to end.
         eff.transform.parent = master.transform;

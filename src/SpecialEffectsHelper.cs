@@ -53,7 +53,7 @@ public class SpecialEffectsHelper : MonoBehaviour
 		if (null == prefab) {
 			return null;
 		}
-		ParticleSystem newParticleSystem = Instantiate(prefab, position, Quaternion.identity) as ParticleSystem;
+		ParticleSystem newParticleSystem = Instantiate(prefab, position, Quaternion.identity);
 
 		Destroy (newParticleSystem.gameObject, newParticleSystem.main.duration);
 

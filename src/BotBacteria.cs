@@ -186,8 +186,8 @@ public class BotBacteria : Bacterio, IDamageDeal {
         myUI.levelComponent = myLevel;
         myUI.nameComponent = myName;
         
-        // The name shows only when both showMyName and the hideName option are true.
-        myUI.ShowName(showMyName && Singleton<GlobalOptions>.Instance.hideName);
+        // The name shows only when both showMyName and the showName option are true.
+        myUI.ShowName(showMyName && Singleton<GlobalOptions>.Instance.showName);
 		myUI.ShowLevel(showMyLevel);
 
         myUI.AddComponentListener();
@@ -233,7 +233,7 @@ public class BotBacteria : Bacterio, IDamageDeal {
         if (myUI == null)
             return;
 
-        myUI.ShowName(showMyName && Singleton<GlobalOptions>.Instance.hideName);
+        myUI.ShowName(showMyName && Singleton<GlobalOptions>.Instance.showName);
     }
 
     public void Die()

@@ -196,7 +196,7 @@ public class BotBcteriaStage2 : Bacterio, IDamageDeal {
         myUI.levelComponent = myLevel;
         myUI.nameComponent = myName;
 
-        myUI.ShowName(showMyName && Singleton<GlobalOptions>.Instance.hideName);
+        myUI.ShowName(showMyName && Singleton<GlobalOptions>.Instance.showName);
 		myUI.ShowLevel(showMyLevel);
 
         myUI.AddComponentListener();
@@ -261,7 +261,7 @@ public class BotBcteriaStage2 : Bacterio, IDamageDeal {
         if (myUI == null)
             return;
 
-        myUI.ShowName(showMyName && Singleton<GlobalOptions>.Instance.hideName);
+        myUI.ShowName(showMyName && Singleton<GlobalOptions>.Instance.showName);
     }
 
     public void Die()

@@ -251,9 +251,9 @@ public class BotRealGood : Bacterio, IDamageDeal
         myUI.levelComponent = myLevel;
         myUI.nameComponent = myName;
 
-        // The name is shown only when both the per-bot flag and the global hideName option are
+        // The name is shown only when both the per-bot flag and the global showName option are
         // true.
-        myUI.ShowName(showMyName & Singleton<GlobalOptions>.Instance.hideName);
+        myUI.ShowName(showMyName & Singleton<GlobalOptions>.Instance.showName);
         myUI.ShowLevel(showMyLevel);
 
         myUI.AddComponentListener();
@@ -346,7 +346,7 @@ public class BotRealGood : Bacterio, IDamageDeal
             return;
         }
 
-        myUI.ShowName(showMyName & Singleton<GlobalOptions>.Instance.hideName);
+        myUI.ShowName(showMyName & Singleton<GlobalOptions>.Instance.showName);
     }
 
     public void Die()

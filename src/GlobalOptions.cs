@@ -17,7 +17,7 @@ public class GlobalOptions : Singleton<GlobalOptions>
 	public static Action onSettingChange;
 
 	// Names over the bacteria are shown while this is true.
-	public bool hideName = true;
+	public bool showName = true;
 	public bool isFirstRun = true;
 	public float soundVolume = 1f;
 	public float musicVolume = 1f;
@@ -26,7 +26,7 @@ public class GlobalOptions : Singleton<GlobalOptions>
 
 	void Awake()
 	{
-		hideName = PlayerPrefs.GetInt(hideNameKey, hideName ? 1 : 0) == 1;
+		showName = PlayerPrefs.GetInt(hideNameKey, showName ? 1 : 0) == 1;
 		isFirstRun = PlayerPrefs.GetInt(firstRunKey, isFirstRun ? 1 : 0) == 1;
 		soundVolume = PlayerPrefs.GetFloat(soundVolumeKey, soundVolume);
 		musicVolume = PlayerPrefs.GetFloat(musicVolumeKey, musicVolume);
@@ -34,7 +34,7 @@ public class GlobalOptions : Singleton<GlobalOptions>
 
 	public void SaveSettings()
 	{
-		PlayerPrefs.SetInt(hideNameKey, hideName ? 1 : 0);
+		PlayerPrefs.SetInt(hideNameKey, showName ? 1 : 0);
 		PlayerPrefs.SetInt(firstRunKey, isFirstRun ? 1 : 0);
 		PlayerPrefs.SetFloat(soundVolumeKey, soundVolume);
 		PlayerPrefs.SetFloat(musicVolumeKey, musicVolume);

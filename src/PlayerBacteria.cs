@@ -546,8 +546,8 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 		myUI.nameComponent = this.myName;
 
-		// The name is shown only when both showMyName and the global hideName option are true.
-		myUI.ShowName(showMyName & Singleton<GlobalOptions>.Instance.hideName);
+		// The name is shown only when both showMyName and the global showName option are true.
+		myUI.ShowName(showMyName & Singleton<GlobalOptions>.Instance.showName);
 
 		myUI.ShowLevel(showMyLevel);
 
@@ -785,7 +785,7 @@ public class PlayerBacteria : Bacterio, IDamageDeal
 
 
 
-		myUI.ShowName(showMyName & Singleton<GlobalOptions>.Instance.hideName);
+		myUI.ShowName(showMyName & Singleton<GlobalOptions>.Instance.showName);
 
 	}
 

@@ -22,7 +22,7 @@ public class TestADSShow : MonoBehaviour
 
 	}
 	
-	public void AhowAds ()
+	public void ShowAds ()
 	{
 		Debug.Log ("покажи рекламы!");
 		CustomAdWrapper.ShowAd ();

@@ -26,9 +26,8 @@ public class MyNotVerySecureCrypto
 		// The pre-increment starts at Key[1 % length]; with a 3-byte key the order is Key[1],
 		// Key[2], Key[0], Key[1]… Decrypt walks the same order, so XOR undoes it.
 		var bytes = Encoding.GetBytes(plainText).Select(b => (byte)(b ^ Key[++iCounter % Key.Length])).ToArray();
-		var result = Convert.ToBase64String(bytes);
 
-        return result;
+        return Convert.ToBase64String(bytes);
     }
 
     public string Decrypt(string cipherText) 
@@ -36,8 +35,7 @@ public class MyNotVerySecureCrypto
 		var iCounter = 0;
         
 		var bytes = Convert.FromBase64String(cipherText).Select(b =>  (byte)(b ^ Key[++iCounter % Key.Length])).ToArray();
-        var result = Encoding.GetString(bytes);
 		
-        return result;
+        return Encoding.GetString(bytes);
     }
 }
